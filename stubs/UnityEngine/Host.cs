@@ -114,10 +114,10 @@ namespace UnityEngine {
           b.awoken = true;
           send(b, "Awake");
         }
+        if (!on) stop(b);
         if (b.destroyed || b.live == (on && b.enabled)) continue;
         b.live = !b.live;
         send(b, b.live ? "OnEnable" : "OnDisable");
-        if (!on) stop(b);
       }
       foreach (var t in g.transform.children.ToArray()) refresh(t.go);
     }
