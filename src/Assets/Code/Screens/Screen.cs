@@ -18,7 +18,7 @@ namespace Assets.Code.Screens {
   public abstract class Screen : MonoBehaviour {
     protected string nameSuffix = string.Empty;
     protected IRxVal<WorldModel> selectedWorld;
-    protected IObserver<ScreenEvent> eventStream;
+    protected com.beltelor.LORVARELLib.Reactive.IObserver<ScreenEvent> eventStream;
     protected Analytics analytics;
     protected Option<GameConfigBase> gameConfig;
     public Option<ScreensEnum> ScreenType;
@@ -67,7 +67,7 @@ namespace Assets.Code.Screens {
     }
 
     public void init(
-      IRxVal<WorldModel> selectedWorld, IObserver<ScreenEvent> eventStream, Analytics analytics,
+      IRxVal<WorldModel> selectedWorld, com.beltelor.LORVARELLib.Reactive.IObserver<ScreenEvent> eventStream, Analytics analytics,
       Option<GameConfigBase> gameConfig
     ) {
       // Example: LevelSelectScreen becomes "LevelSelect", then "Level Select". Every "Screen" in

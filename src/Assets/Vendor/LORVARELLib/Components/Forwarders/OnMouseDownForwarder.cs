@@ -6,7 +6,7 @@ using UnityEngine;
 namespace Assets.Vendor.LORVARELLib.Components.Forwarders {
   public class OnMouseDownForwarder : MonoBehaviour {
 
-    public IObservable<Unit> onMouseDown { get { return _onMouseDown; } }
+    public com.beltelor.LORVARELLib.Reactive.IObservable<Unit> onMouseDown { get { return _onMouseDown; } }
     private readonly Subject<Unit> _onMouseDown = new Subject<Unit>();
 
     /// <summary>

@@ -1,0 +1,3 @@
+namespace com.beltelor.LORVARELLib.Utilities {
+  public enum AppTargetPlatform { Android }
+}
