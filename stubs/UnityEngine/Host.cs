@@ -46,14 +46,16 @@ namespace UnityEngine {
     public static void run(float seconds) => frame((int) Math.Ceiling(seconds / frameSeconds - 1e-3));
 
     /// <summary>
-    /// A new empty scene: no objects, Time at 0 and timeScale 1, keys up, PlayerPrefs cleared, Random
-    /// reseeded, Application.isEditor false.
+    /// A new empty scene: no objects, Time at 0 with timeScale 1 and the default frame and physics
+    /// steps, keys up, PlayerPrefs cleared, Random reseeded, Application.isEditor false.
     /// </summary>
     public static void reset() {
       objects.Clear();
       coroutines.Clear();
       now = frameNo = 0;
       Time.timeScale = 1;
+      frameSeconds = 1f / 60;
+      Time.fixedDeltaTime = 0.02f;
       Input.keysDown.Clear();
       PlayerPrefs.prefs.Clear();
       Physics2D.ignored.Clear();

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using System.Threading.Tasks;
+using System.Threading;
 using Assets.Code.Init;
 using Assets.MiniScripts.Util;
 using Assets.Vendor.LORVARELLib.Components.Forwarders;
@@ -37,10 +37,10 @@ public class LibTest {
 
   [Fact]
   public void syncOtherThreadOpWaitsForTheResultRethrowsTheErrorAndGivesUpAtItsTimeout() {
-    Assert.Equal(5, new SyncOtherThreadOp<int>(new Executor((ok, _) => Task.Run(() => {
-      Task.Delay(20).Wait();
+    Assert.Equal(5, new SyncOtherThreadOp<int>(new Executor((ok, _) => new Thread(() => {
+      Thread.Sleep(20);
       ok(5);
-    }))).execute());
+    }).Start())).execute());
     var error = new System.InvalidOperationException();
     Assert.Same(error, Assert.Throws<System.InvalidOperationException>(
       () => new SyncOtherThreadOp<int>(new Executor((_, err) => err(error))).execute()

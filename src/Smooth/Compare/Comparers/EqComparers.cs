@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using System.Runtime.InteropServices;
+using System.Runtime.CompilerServices;
 using Smooth.Collections;
 
 namespace Smooth.Compare.Comparers {
@@ -8,10 +8,9 @@ namespace Smooth.Compare.Comparers {
   /// suited to types of at most 4 bytes with no references.
   /// </summary>
   public class Blittable32EqComparer<T> : EqComparer<T> {
-    [StructLayout(LayoutKind.Explicit)]
     internal struct Converter {
-      [FieldOffset(0)] public int value;
-      [FieldOffset(0)] public T t;
+      public int value;
+      public T t { set => Unsafe.As<int, T>(ref this.value) = value; }
     }
 
     public override bool Equals(T t1, T t2) {
@@ -33,10 +32,9 @@ namespace Smooth.Compare.Comparers {
   /// Same bit comparison as the 32-bit form, for types of at most 8 bytes.
   /// </summary>
   public class Blittable64EqComparer<T> : EqComparer<T> {
-    [StructLayout(LayoutKind.Explicit)]
     internal struct Converter {
-      [FieldOffset(0)] public long value;
-      [FieldOffset(0)] public T t;
+      public long value;
+      public T t { set => Unsafe.As<long, T>(ref this.value) = value; }
     }
 
     public override bool Equals(T t1, T t2) {
