@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using com.beltelor.LORVARELLib.Extensions;
+using com.beltelor.LORVARELLib.Formats.MiniJSON;
 using com.beltelor.LORVARELLib.Functional;
 
 namespace com.beltelor.LORVARELLib.Configuration {
@@ -37,6 +39,10 @@ namespace com.beltelor.LORVARELLib.Configuration {
       this.scope = scope;
     }
 
+    /// <summary>Throws when the text is no JSON object.</summary>
+    public static Config parseJson(string json) =>
+      new Config(Json.Deserialize(json).cast().to<Dictionary<string, object>>());
+
     string path(string key) => scope == "" ? key : scope + "." + key;
 
     A parse<A>(string key, object o, Parser<A> parser) {
@@ -67,6 +73,17 @@ namespace com.beltelor.LORVARELLib.Configuration {
     public bool getBool(string key) => get(key, o => o is bool b ? F.some(b) : F.none<bool>());
     public IEnumerable<A> getList<A>(string key, Parser<A> parser) =>
       get(key, o => F.opt(o as List<object>)).Select(o => parse(key, o, parser)).ToList();
+  }
+
+  /// <summary>Reading from the config failed with the exception.</summary>
+  public class ReadError {
+    public readonly IConfig config;
+    public readonly Exception exception;
+
+    public ReadError(IConfig config, Exception exception) {
+      this.config = config;
+      this.exception = exception;
+    }
   }
 }
 
