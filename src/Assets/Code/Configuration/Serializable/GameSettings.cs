@@ -2,7 +2,6 @@ using System.Collections.Immutable;
 using Assets.Code.Screens.enums;
 
 namespace Assets.Code.Configuration.Serializable {
-  /// <summary>Seconds before the rate-us prompt.</summary>
   public class RateUsData {
     public readonly float delayTime;
     public RateUsData(float delayTime) { this.delayTime = delayTime; }
