@@ -1,0 +1,17 @@
+using Assets.Code.Models;
+using Assets.Code.Screens;
+using Assets.Code.Screens.Forwarded;
+using UnityEngine;
+
+namespace Assets.Code {
+  /// <summary>One world's screen prefabs and levels; the forwarders show the selected world's screens.</summary>
+  public class WorldBinding : MonoBehaviour {
+    public CarSelectScreenBase carSelectScreenPrefab;
+    public LevelSelectScreen levelSelectScreenPrefab;
+    public LevelFinishedScreenBase finishScreenPrefab;
+    /// <summary>Achievements each level offers, by level index.</summary>
+    public int[] achievements;
+
+    public int getAchievements(LevelId level) => achievements[level.index];
+  }
+}
