@@ -146,6 +146,8 @@ namespace UnityEngine {
     internal readonly List<Transform> children = new List<Transform>();
 
     public Vector3 localPosition;
+    /// <summary>Kept for the scripts that set and read it; it changes no position.</summary>
+    public Vector3 localScale = new Vector3(1, 1, 1);
     public Quaternion localRotation = Quaternion.identity;
 
     public Transform parent => parentT;

@@ -96,9 +96,9 @@ namespace Assets.Code.Screens
           currentPage = pages.Count;
         }
         buttons.Add(element);
-        // A page is closed after every ItemsPerPage-th button; with 4 per page that happens at
-        // indexes 3, 7, 11 and so on.
-        if (i % ItemsPerPage == (ItemsPerPage - 1)) {
+        // A page is closed after every ItemsPerPage-th button and after the last one; with 4 per
+        // page and 6 cars that happens at indexes 3 and 5.
+        if (i % ItemsPerPage == (ItemsPerPage - 1) || i == cars.Length - 1) {
           // Collect page when it's finished.
           pages.Add(grd);
           grd.transform.SetParent(carousel.transform, false);
