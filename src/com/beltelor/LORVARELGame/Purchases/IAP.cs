@@ -1,15 +1,17 @@
 using System;
 
 namespace com.beltelor.LORVARELGame.Purchases {
-  /// <summary>An in-app purchase item.</summary>
+  /// <summary>An in-app purchase as the store lists it.</summary>
   [Serializable]
   public class IAP {
+    public string androidSku;
+    /// <summary>Always in euro cents, whatever the store's local currency.</summary>
+    public int priceEuroCents;
     public IAPListing defaultLanguageListing;
   }
 
-  /// <summary>How an item is listed in the store, in one language.</summary>
   [Serializable]
   public class IAPListing {
-    public string title;
+    public string title, description;
   }
 }
