@@ -9,6 +9,8 @@ namespace com.beltelor.LORVARELLib.Reactive {
   /// <summary>Every set is pushed, an equal value too.</summary>
   public interface IRxRef<A> : IRxVal<A> {
     new A value { get; set; }
+    /// <summary>This value, read-only.</summary>
+    IRxVal<A> asVal { get; }
   }
 
   public static class RxRef {
@@ -27,6 +29,8 @@ namespace com.beltelor.LORVARELLib.Reactive {
         submit(value);
       }
     }
+
+    public IRxVal<A> asVal => this;
 
     public override Subscription subscribe(Act<A> onEvent) {
       var sub = base.subscribe(onEvent);
