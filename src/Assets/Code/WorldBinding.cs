@@ -1,3 +1,4 @@
+using Assets.Code.GamePlugins;
 using Assets.Code.Models;
 using Assets.Code.Screens;
 using Assets.Code.Screens.Forwarded;
@@ -9,6 +10,8 @@ namespace Assets.Code {
     public CarSelectScreenBase carSelectScreenPrefab;
     public LevelSelectScreen levelSelectScreenPrefab;
     public LevelFinishedScreenBase finishScreenPrefab;
+    /// <summary>Started by each play screen of this world.</summary>
+    public BaseGamePlugin[] gamePlugins;
     /// <summary>Achievements each level offers, by level index.</summary>
     public int[] achievements;
 

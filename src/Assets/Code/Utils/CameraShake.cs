@@ -1,5 +1,4 @@
-using Assets.Code.Screens.PlayScreen;
-using Assets.Code.Screens.PlayScreen.Init;
+using Assets.Code.Screens;
 using UnityEngine;
 
 namespace Assets.Code.Utils
