@@ -1,9 +1,14 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.Immutable;
 using System.Linq;
 using System.Reflection;
 using Assets.Code;
+using Assets.Code.Configuration;
 using Assets.Code.Firefighters;
+using Assets.Code.GamePlugins;
+using Assets.Code.Models;
+using Assets.Code.Screens;
 using Assets.Code.Screens.PlayUI;
 using Assets.Code.Utils;
 using Assets.MiniScripts;
@@ -12,6 +17,8 @@ using Code.events;
 using com.beltelor.LORVARELGame.Analytics;
 using com.beltelor.LORVARELGame.Logging;
 using com.beltelor.LORVARELLib.Components;
+using com.beltelor.LORVARELLib.Functional;
+using com.beltelor.LORVARELLib.Reactive;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
@@ -19,7 +26,46 @@ using Xunit;
 using Object = UnityEngine.Object;
 
 /// <summary>The scripts that run while a level is played, on the stand-in engine.</summary>
-public class PlayTest {
+public class PlayTest : IDisposable {
+  PlayScreen screen;
+
+  /// <summary>The play screen is destroyed after each test, taking back what it published.</summary>
+  public void Dispose() {
+    if (screen) Object.Destroy(screen.gameObject);
+  }
+
+  /// <summary>A play screen with the car, initialized in a world with the plugins.</summary>
+  PlayScreen play(Car car, params BaseGamePlugin[] plugins) {
+    var world = new GameObject("world").AddComponent<WorldBinding>();
+    world.gamePlugins = plugins;
+    screen = new GameObject("play").AddComponent<PlayScreen>();
+    (screen.car, screen.level) = (car, new LevelInit());
+    screen.init(
+      RxRef.a(new WorldModel(world, ImmutableArray<CarsSkinModel>.Empty, ImmutableArray<int>.Empty)),
+      null, null, F.none<GameConfigBase>()
+    );
+    return screen;
+  }
+
+  static Car car() {
+    var car = new GameObject("car").AddComponent<Car>();
+    car.body = car.gameObject.AddComponent<Rigidbody2D>();
+    return car;
+  }
+
+  int fired;
+
+  /// <summary>A T whose UnityEvent counts into fired.</summary>
+  T counting<T>() where T : CodeEvent {
+    var evt = new UnityEvent();
+    evt.AddListener(() => fired++);
+    var e = new GameObject().AddComponent<T>();
+    EngineHost.setField(e, "evt", evt);
+    return e;
+  }
+
+  static GameObject[] named(string name) => EngineHost.objects.Where(g => g.name == name).ToArray();
+
   class Count : CodeEvent {
     public int n;
     public override void onEvent() => n++;
@@ -67,7 +113,6 @@ public class PlayTest {
     car.mokeySpawnOffset = new Vector3(0, 1, 0);
     car.transform.position = new Vector3(2, 0, 0);
     car.transform.rotation = Quaternion.Euler(0, 0, 90);
-    Func<GameObject[]> monkeys = () => EngineHost.objects.Where(g => g.name == "monkey(Clone)").ToArray();
     // The car's own body is no target.
     cannon.SendMessage("OnTriggerEnter2D", car.gameObject.AddComponent<Collider2D>());
     EngineHost.frame();
@@ -79,10 +124,10 @@ public class PlayTest {
     Assert.True(ui.monkey.gameObject.activeSelf);
     EngineHost.click(ui.monkey.gameObject);
     EngineHost.click(ui.monkey.gameObject);
-    Assert.Equal(new Vector3(2, 1, 0), Assert.Single(monkeys()).transform.position);
+    Assert.Equal(new Vector3(2, 1, 0), Assert.Single(named("monkey(Clone)")).transform.position);
     EngineHost.run(1.1f);
     EngineHost.click(ui.monkey.gameObject);
-    Assert.Equal(2, monkeys().Length);
+    Assert.Equal(2, named("monkey(Clone)").Length);
 
     cannon.SendMessage("OnTriggerExit2D", fire);
     EngineHost.frame();
@@ -92,11 +137,7 @@ public class PlayTest {
   [Fact]
   public void unityEventWithCooldownFiresOncePerCooldown() {
     EngineHost.reset();
-    var fired = 0;
-    var evt = new UnityEvent();
-    evt.AddListener(() => fired++);
-    var e = new GameObject().AddComponent<UnityEventWithCooldown>();
-    EngineHost.setField(e, "evt", evt);
+    var e = counting<UnityEventWithCooldown>();
     e.onEvent();
     Assert.Equal(0, fired);
     EngineHost.run(1.6f);
@@ -191,5 +232,104 @@ public class PlayTest {
     touch(9);
     EngineHost.frame();
     Assert.False(wp.mudParticles.emission.enabled);
+  }
+
+  [Fact]
+  public void screenDirtSpawnsOnMudSplashesOfAnyFloatAtMostOncePerSecond() {
+    EngineHost.reset();
+    var car = PlayTest.car();
+    var floats = new[] { child(car.gameObject), child(car.gameObject) }.Select(g => g.AddComponent<WaterFloatSimple>()).ToArray();
+    var dirt = ScriptableObject.CreateInstance<ScreenDirt>();
+    dirt.dirtPrefabs = new[] { EngineHost.asPrefab(new GameObject("dirt")) };
+    play(car, dirt);
+    Act<int> splash = i => floats[i % 2].SendMessage("OnTriggerEnter2D", new GameObject { tag = i < 2 ? "mud" : "water" }.AddComponent<Collider2D>());
+
+    splash(2);
+    Assert.Empty(named("dirt(Clone)"));
+    splash(0);
+    splash(1);
+    Assert.Single(named("dirt(Clone)"));
+    EngineHost.run(1.1f);
+    splash(3);
+    splash(1);
+    Assert.Equal(2, named("dirt(Clone)").Length);
+  }
+
+  [Fact]
+  public void billboardFacesTheCameraOnlyAfterThePlayScreenIsInitializedKeepingALockedAxis() {
+    EngineHost.reset();
+    var camera = new GameObject { tag = "MainCamera" };
+    camera.AddComponent<Camera>();
+    camera.transform.position = new Vector3(5, 5, 0);
+    Fn<Billboard> billboard = () => {
+      var b = new GameObject().AddComponent<Billboard>();
+      EngineHost.setField(b, "lockX", true);
+      EngineHost.setField(b, "lockRotation", new Vector3(10, 0, 0));
+      return b;
+    };
+    var early = billboard();
+    EngineHost.frame();
+    Assert.Equal(Vector3.zero, early.transform.eulerAngles);
+
+    play(car());
+    var late = billboard();
+    EngineHost.frame();
+    // Unlocked, the pitch toward the camera would be 315.
+    foreach (var b in new[] { early, late }) Assert.Equal(0, (b.transform.eulerAngles - new Vector3(10, 90, 0)).magnitude, 3);
+  }
+
+  [Fact]
+  public void transformLookAtFollowsItsTargetOrThePlayersCar() {
+    EngineHost.reset();
+    var looking = new GameObject().AddComponent<TransformLookAt>();
+    var target = new GameObject().transform;
+    target.position = new Vector3(5, 0, 0);
+    EngineHost.setField(looking, "lookAt", target);
+    EngineHost.setField(looking, "lookingObject", looking.transform);
+    var car = PlayTest.car();
+    car.transform.position = new Vector3(0, 0, -5);
+    EngineHost.frame();
+    Assert.Equal(Vector3.zero, looking.transform.eulerAngles);
+
+    play(car);
+    EngineHost.frame();
+    Assert.Equal(90, looking.transform.eulerAngles.y, 3);
+    EngineHost.setField(looking, "targetType", TransformLookAt.TargetType.Player);
+    EngineHost.frame();
+    Assert.Equal(180, looking.transform.eulerAngles.y, 3);
+  }
+
+  [Fact]
+  public void cameraShakeSetsTheLoadedLevelsShakeAndNothingWithNone() {
+    EngineHost.reset();
+    var shake = new GameObject().AddComponent<CameraShake>();
+    var level = play(car()).level;
+    shake.shake();
+    Assert.Equal((0.5f, 0.2f), (level.customShakeSeconds, level.customShakeMagnitude));
+
+    Object.Destroy(screen.gameObject);
+    level.customShakeSeconds = 0;
+    shake.shake();
+    Assert.Equal(0, level.customShakeSeconds);
+  }
+
+  [Fact]
+  public void unityEventWithCooldownAndHpFiresOncePerListedHpOtherThanTheCarsHealth() {
+    EngineHost.reset();
+    var car = PlayTest.car();
+    var health = RxRef.a(3);
+    car.healthOpt = F.some(health);
+    play(car);
+    var e = counting<UnityEventWithCooldownAndHp>();
+    EngineHost.setField(e, "notOnHp", new[] { 1, 2, 3 });
+
+    EngineHost.run(1.6f);
+    e.onEvent();
+    e.onEvent();
+    Assert.Equal(2, fired);
+    health.value = 4;
+    EngineHost.run(1.6f);
+    e.onEvent();
+    Assert.Equal(5, fired);
   }
 }
