@@ -35,11 +35,13 @@ public class PlayTest : IDisposable {
   }
 
   /// <summary>A play screen with the car, initialized in a world with the plugins.</summary>
-  PlayScreen play(Car car, params BaseGamePlugin[] plugins) {
+  PlayScreen play(Car car, params BaseGamePlugin[] plugins) => play(car, null, plugins);
+
+  PlayScreen play(Car car, FirefighterPlayUI ui, params BaseGamePlugin[] plugins) {
     var world = new GameObject("world").AddComponent<WorldBinding>();
     world.gamePlugins = plugins;
     screen = new GameObject("play").AddComponent<PlayScreen>();
-    (screen.car, screen.level) = (car, new LevelInit());
+    (screen.car, screen.level, screen.firefighterUI) = (car, new LevelInit(), ui);
     screen.init(
       RxRef.a(new WorldModel(world, ImmutableArray<CarsSkinModel>.Empty, ImmutableArray<int>.Empty)),
       null, null, F.none<GameConfigBase>()
@@ -82,7 +84,8 @@ public class PlayTest : IDisposable {
     return go;
   }
 
-  static (FirefighterCar, FirefighterPlayUI, FirefighterCannon) firefighter() {
+  /// <summary>A fire engine that its play screen hands the controls.</summary>
+  (FirefighterCar, FirefighterPlayUI, FirefighterCannon) firefighter() {
     EngineHost.reset();
     var car = new GameObject("car").AddComponent<FirefighterCar>();
     car.body = car.gameObject.AddComponent<Rigidbody2D>();
@@ -91,7 +94,7 @@ public class PlayTest : IDisposable {
     var ui = new GameObject("ui").AddComponent<FirefighterPlayUI>();
     ui.water = new GameObject("water").AddComponent<Image>();
     ui.monkey = new GameObject("monkey").AddComponent<UIClickForwarder>();
-    car.initUI(ui);
+    play(car, ui);
     return (car, ui, cannon);
   }
 

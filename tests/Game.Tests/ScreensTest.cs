@@ -150,7 +150,7 @@ public class ScreensTest {
   [Fact]
   public void randomCarIsAnUnlockedOneAfterTheCarouselStops() {
     EngineHost.reset();
-    var forwarder = init<CarSelectScreenForwarder>(RxRef.a(world(carsBinding(), false, true, false, false, false, true)));
+    var forwarder = init<CarSelectScreenForwarder>(RxRef.a(world(carsBinding(), false, true, false, true, false)));
     var picked = new List<CarsSkinModel>();
     forwarder.carClick.subscribe(picked.Add);
     var button = forwarder.currentScreen.GetComponentInChildren<Button>().gameObject;
@@ -161,6 +161,9 @@ public class ScreensTest {
     }
     Assert.All(picked, car => Assert.True(car.isUnlocked.value));
     Assert.Equal(2, picked.Distinct().Count());
+    // The last page holds one locked car, so the random-car button pops up there.
+    forwarder.currentScreen.GetComponentInChildren<Carousel>().nextPage();
+    Assert.True(forwarder.currentScreen.GetComponentInChildren<DOTweenAnimation>().playingForward);
   }
 
   [Fact]

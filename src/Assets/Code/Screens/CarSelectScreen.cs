@@ -201,11 +201,12 @@ namespace Assets.Code.Screens
     }
 
     /// <summary>
-    /// Inclusive range: page 2 with 4 per page gives indexes 8 to 11.
+    /// Inclusive range: page 2 with 4 per page gives indexes 8 to 11; a last page that is not full
+    /// ends at the last car.
     /// </summary>
     Range indexesForPage(int pageNumber) {
       var start = pageNumber * ItemsPerPage;
-      return new Range(start, start + ItemsPerPage - 1);
+      return new Range(start, Math.Min(start + ItemsPerPage, cars.Length) - 1);
     }
 
     /// <summary>

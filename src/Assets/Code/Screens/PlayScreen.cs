@@ -1,15 +1,18 @@
 using System.Collections.Generic;
+using Assets.Code.Screens.PlayUI;
 using com.beltelor.LORVARELLib.Functional;
 using com.beltelor.LORVARELLib.Reactive;
 
 namespace Assets.Code.Screens {
   /// <summary>
-  /// The screen a level is played on. Its init publishes its car and level to the level's scripts
-  /// and starts the selected world's game plugins; destroying it takes them back.
+  /// The screen a level is played on. Its init publishes its car and level to the level's scripts,
+  /// hands a fire engine its controls and starts the selected world's game plugins; destroying it
+  /// takes them back.
   /// </summary>
   public class PlayScreen : Screen {
     public Car car;
     public LevelInit level;
+    public FirefighterPlayUI firefighterUI;
 
     static readonly IRxRef<Option<Car>> _rxCarInstance = RxRef.a(F.none<Car>());
     static readonly List<Act<PlayScreen>> waiting = new List<Act<PlayScreen>>();
@@ -28,6 +31,7 @@ namespace Assets.Code.Screens {
     protected override void init() {
       instance = F.some(level);
       _rxCarInstance.value = F.some(car);
+      if (car is FirefighterCar firefighter) firefighter.initUI(firefighterUI);
       var world = selectedWorld.value.binding;
       foreach (var plugin in world.gamePlugins) plugin.init(world, this);
       initialized = this;

@@ -4,14 +4,14 @@ using com.beltelor.LORVARELLib.Reactive;
 
 namespace Assets.Code.Screens.Forwarded {
   /// <summary>
-  /// Base for a world's level finished screen: subclasses show a level's result in refresh and push
-  /// into _showInterstitial when an interstitial ad should be shown.
+  /// A world's level finished screen. This base shows no result; subclasses show a level's result in
+  /// refresh and push into _showInterstitial when an interstitial ad should be shown.
   /// </summary>
-  public abstract class LevelFinishedScreenBase : ForwardedScreen {
+  public class LevelFinishedScreenBase : ForwardedScreen {
     public IObservable<Unit> showInterstitial => _showInterstitial;
 
     protected readonly Subject<Unit> _showInterstitial = new Subject<Unit>();
 
-    public abstract void refresh(LevelId levelId, LevelCompletedData data, Option<AdvancedLevelResult> advancedResult);
+    public virtual void refresh(LevelId levelId, LevelCompletedData data, Option<AdvancedLevelResult> advancedResult) {}
   }
 }
