@@ -25,6 +25,13 @@ namespace UnityEngine {
     public static bool GetKey(KeyCode key) => keysDown.Contains(key);
   }
 
+  /// <summary>A text file of the project, as a serialized field holds it.</summary>
+  public class TextAsset : Object {
+    public readonly string text;
+
+    public TextAsset(string text) => this.text = text;
+  }
+
   public static class Debug {
     public static void Log(object message) => Console.WriteLine(message);
     public static void LogWarning(object message) => Console.WriteLine("Warning: " + message);

@@ -62,7 +62,7 @@ public class ScreensTest {
   );
 
   /// <summary>A car select screen prefab, its fields set as in the editor.</summary>
-  static WorldBinding carsBinding() {
+  internal static WorldBinding carsBinding() {
     var b = binding();
     var s = EngineHost.asPrefab(new GameObject()).AddComponent<CarSelectScreen>();
     b.carSelectScreenPrefab = s;

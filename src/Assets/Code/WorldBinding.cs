@@ -10,6 +10,8 @@ namespace Assets.Code {
     public CarSelectScreenBase carSelectScreenPrefab;
     public LevelSelectScreen levelSelectScreenPrefab;
     public LevelFinishedScreenBase finishScreenPrefab;
+    /// <summary>The world's car skins; a free one is unlocked.</summary>
+    public CarSkin[] cars;
     /// <summary>Started by each play screen of this world.</summary>
     public BaseGamePlugin[] gamePlugins;
     /// <summary>Achievements each level offers, by level index.</summary>
