@@ -78,18 +78,12 @@ public class PlayTest : IDisposable {
     public void report(AE_OnTrigger evt) => list.Add(evt);
   }
 
-  static GameObject child(GameObject parent, string name = "child") {
-    var go = new GameObject(name);
-    go.transform.SetParent(parent.transform, false);
-    return go;
-  }
-
   /// <summary>A fire engine that its play screen hands the controls.</summary>
   (FirefighterCar, FirefighterPlayUI, FirefighterCannon) firefighter() {
     EngineHost.reset();
     var car = new GameObject("car").AddComponent<FirefighterCar>();
     car.body = car.gameObject.AddComponent<Rigidbody2D>();
-    var cannon = child(car.gameObject, "cannon").AddComponent<FirefighterCannon>();
+    var cannon = ScreensTest.child(car, "cannon").AddComponent<FirefighterCannon>();
     cannon.water = cannon.gameObject.AddComponent<ParticleSystem>();
     var ui = new GameObject("ui").AddComponent<FirefighterPlayUI>();
     ui.water = new GameObject("water").AddComponent<Image>();
@@ -208,14 +202,14 @@ public class PlayTest : IDisposable {
   public void wheelParticlesEmitOnAContactOnTheMaskUntilOneStepAfter() {
     EngineHost.reset();
     var car = new GameObject("car");
-    var wheel = child(car, "wheel");
+    var wheel = ScreensTest.child(car.transform, "wheel");
     var joint = wheel.AddComponent<HingeJoint2D>();
     joint.jointSpeed = -200;
     var wp = car.AddComponent<WheelParticlesAdvanced>();
     (wp.wheelJoint, wp.emmisionRate, wp.layerMask) = (joint, 0.5f, new LayerMask { value = 1 << 8 });
-    wp.mudParticles = child(car, "mud").AddComponent<ParticleSystem>();
+    wp.mudParticles = ScreensTest.child(car.transform, "mud").AddComponent<ParticleSystem>();
     wp.particlesParent = wp.mudParticles.transform;
-    wp.particlesInner = child(wp.mudParticles.gameObject).transform;
+    wp.particlesInner = ScreensTest.child(wp.mudParticles).transform;
     (wp.posForward, wp.posBack) = (Vector3.up, new Vector3(1, 2, 0));
     Act<int> touch = layer => wheel.SendMessage("OnCollisionStay2D", new Collision2D {
       gameObject = new GameObject { layer = layer },
@@ -241,7 +235,7 @@ public class PlayTest : IDisposable {
   public void screenDirtSpawnsOnMudSplashesOfAnyFloatAtMostOncePerSecond() {
     EngineHost.reset();
     var car = PlayTest.car();
-    var floats = new[] { child(car.gameObject), child(car.gameObject) }.Select(g => g.AddComponent<WaterFloatSimple>()).ToArray();
+    var floats = new[] { ScreensTest.child(car), ScreensTest.child(car) }.Select(g => g.AddComponent<WaterFloatSimple>()).ToArray();
     var dirt = ScriptableObject.CreateInstance<ScreenDirt>();
     dirt.dirtPrefabs = new[] { EngineHost.asPrefab(new GameObject("dirt")) };
     play(car, dirt);

@@ -41,7 +41,7 @@ public class ScreensTest {
     return screen;
   }
 
-  static GameObject child(Component parent, string name = "") {
+  internal static GameObject child(Component parent, string name = "") {
     var go = new GameObject(name);
     go.transform.SetParent(parent.transform, false);
     return go;
