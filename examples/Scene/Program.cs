@@ -9,6 +9,7 @@ using Assets.Code.Models;
 using Assets.Code.Screens;
 using Assets.Code.Screens.Forwarded;
 using Assets.Code.Screens.PlayUI;
+using Assets.Code.Screens.Unlock;
 using Assets.Code.UI;
 using Assets.MiniScripts.Util;
 using com.beltelor.LORVARELGame.Purchases;
@@ -95,18 +96,32 @@ static class Program {
     return play;
   }
 
+  static AdvancedLevelInfoScreen levelInfoScreen() {
+    var info = new GameObject("level info").AddComponent<AdvancedLevelInfoScreen>();
+    (info.controlsTilt, info.controlsButtons, info.playButton) = (child(info, "tilt"), child(info, "buttons"), child(info, "play"));
+    (info.achevmenText, info.starsText) = (child(info, "achievements").AddComponent<Text>(), child(info, "stars").AddComponent<Text>());
+    return info;
+  }
+
+  static void back() {
+    Console.WriteLine("Key: back");
+    EngineHost.press(KeyCode.Escape);
+  }
+
   static void Main() {
     var camera = new GameObject("camera") { tag = "MainCamera" };
     camera.AddComponent<Camera>().transform.position = new Vector3(0, 0, -10);
     var carSelect = new GameObject("car select").AddComponent<CarSelectScreenForwarder>();
     var levelSelect = new GameObject("level select").AddComponent<LevelSelectScreenForwarder>();
     var finish = new GameObject("level finished").AddComponent<LevelFinishedScreenForwarder>();
+    var levelInfo = levelInfoScreen();
+    var carUnlock = new GameObject("car unlock").AddComponent<CarUnlockScreen>();
     var play = playScreen();
     var scene = new GameObject("loader");
     scene.SetActive(false);
     var loader = scene.AddComponent<Loader>();
     EngineHost.setField(loader, "worlds", new[] { world() });
-    EngineHost.setField(loader, "screens", new Screen[] { carSelect, levelSelect, finish, play });
+    EngineHost.setField(loader, "screens", new Screen[] { carSelect, levelSelect, finish, levelInfo, carUnlock, play });
     var config = Path.Combine(AppContext.BaseDirectory, "Assets", "Configuration", "game-config.json");
     EngineHost.setField(loader, "gameConfig", new TextAsset(File.ReadAllText(config)));
     scene.SetActive(true);
@@ -116,11 +131,20 @@ static class Program {
     var carousel = carSelect.currentScreen.GetComponentInChildren<Carousel>();
     carousel.page.subscribe(page => Console.WriteLine($"Car select page: {page + 1} of {carousel.elements.Count}"));
 
+    var carButtons = carSelect.currentScreen.GetComponentsInChildren<CarButtonLockable>();
+    Console.WriteLine("Click: Car 1 (locked)");
+    EngineHost.click(carButtons[0].gameObject);
+    back();
     Console.WriteLine("Click: next page");
     EngineHost.click(carSelect.currentScreen.GetComponentsInChildren<UIClickForwarder>().First(f => f.name == "next").gameObject);
     EngineHost.run(1);
     Console.WriteLine("Click: Car 5");
-    EngineHost.click(carSelect.currentScreen.GetComponentsInChildren<CarButtonLockable>()[4].gameObject);
+    EngineHost.click(carButtons[4].gameObject);
+    Console.WriteLine("Click: level 1");
+    EngineHost.click(levelSelect.currentScreen.levelButtons[0]);
+    Console.WriteLine($"Level 1 achievements: {levelInfo.achevmenText.text}, completed: {levelInfo.starsText.text}");
+    Console.WriteLine("Click: play");
+    EngineHost.click(levelInfo.playButton);
 
     var fireEngine = (FirefighterCar) play.car;
     var cannon = fireEngine.GetComponentInChildren<FirefighterCannon>();
@@ -138,5 +162,6 @@ static class Program {
     Console.WriteLine("Release: water");
     EngineHost.pointerUp(play.firefighterUI.water.gameObject);
     Console.WriteLine($"Cannon spraying: {cannon.water.emission.enabled}");
+    for (var i = 0; i < 3; i++) back();
   }
 }

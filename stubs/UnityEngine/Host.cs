@@ -74,6 +74,13 @@ namespace UnityEngine {
       (fields(target.GetType()).FirstOrDefault(f => f.Name == field)
         ?? throw new MissingFieldException(target.GetType().Name, field)).SetValue(target, value);
 
+    /// <summary>Runs one frame in which the key goes down.</summary>
+    public static void press(KeyCode key) {
+      Input.pressed.Add(key);
+      frame();
+      Input.pressed.Clear();
+    }
+
     public static void click(GameObject go) => handlers<IPointerClickHandler>(go).ForEach(h => h.OnPointerClick(new PointerEventData()));
     public static void pointerDown(GameObject go) => handlers<IPointerDownHandler>(go).ForEach(h => h.OnPointerDown(new PointerEventData()));
     public static void pointerUp(GameObject go) => handlers<IPointerUpHandler>(go).ForEach(h => h.OnPointerUp(new PointerEventData()));

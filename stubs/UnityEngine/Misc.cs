@@ -16,13 +16,17 @@ namespace UnityEngine {
     public static float fixedDeltaTime = 0.02f;
   }
 
-  public enum KeyCode { UpArrow, DownArrow }
+  public enum KeyCode { UpArrow, DownArrow, Escape }
 
   public static class Input {
     /// <summary>The keys the host says are down.</summary>
     public static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
 
+    /// <summary>The keys the host presses in this frame.</summary>
+    internal static readonly HashSet<KeyCode> pressed = new HashSet<KeyCode>();
+
     public static bool GetKey(KeyCode key) => keysDown.Contains(key);
+    public static bool GetKeyDown(KeyCode key) => pressed.Contains(key);
   }
 
   /// <summary>A text file of the project, as a serialized field holds it.</summary>

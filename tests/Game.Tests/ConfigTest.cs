@@ -176,7 +176,7 @@ public class ConfigTest {
     var client = new Recorder();
     var loader = new LoaderAnalytics(client);
     new Analytics(loader).buttonEvent("Play");
-    loader.AppView(new GAAppView());
+    loader.AppView(new GAAppView("Play"));
     Application.isEditor = true;
     new Analytics(loader).buttonEvent("Settings");
     loader.Timing(new GATiming());

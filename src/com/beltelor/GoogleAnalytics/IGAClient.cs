@@ -17,8 +17,16 @@ namespace com.beltelor.GoogleAnalytics {
     }
   }
 
+  /// <summary>A screen view.</summary>
+  public class GAAppView {
+    public readonly string screenName;
+
+    public GAAppView(string screenName) {
+      this.screenName = screenName;
+    }
+  }
+
   // Only passed through here: nothing builds or reads them.
-  public class GAAppView {}
   public class GAItem {}
   public class GATiming {}
 }
