@@ -11,6 +11,7 @@ using Assets.Code.Screens.Forwarded;
 using Assets.Code.Screens.PlayUI;
 using Assets.Code.Screens.Unlock;
 using Assets.Code.UI;
+using Assets.Code.Utils;
 using Assets.MiniScripts.Util;
 using com.beltelor.LORVARELGame.Purchases;
 using com.beltelor.LORVARELLib.Components;
@@ -78,6 +79,8 @@ static class Program {
     play.level = new LevelInit();
     var car = child(play, "fire engine").AddComponent<FirefighterCar>();
     car.body = car.gameObject.AddComponent<Rigidbody2D>();
+    car.gameObject.AddComponent<Collider2D>();
+    car.gameObject.layer = (int) SRLayers.Body;
     car.transform.position = new Vector3(2, 0, 0);
     car.monkeys = new[] { prefab("monkey") };
     car.mokeySpawnOffset = new Vector3(0, 1, 0);
@@ -88,6 +91,8 @@ static class Program {
     var ui = play.firefighterUI = child(play, "controls").AddComponent<FirefighterPlayUI>();
     ui.water = child(ui, "water").AddComponent<Image>();
     ui.monkey = child(ui, "monkey").AddComponent<UIClickForwarder>();
+    var bridge = child(play, "bridge").AddComponent<AnalyticsOnTrigger>();
+    (bridge.action, bridge.label) = ("Enter", "Bridge");
     // A sign that faces the camera, and a ladder that follows the car.
     child(play, "sign").AddComponent<Billboard>();
     var ladder = child(play, "ladder").AddComponent<TransformLookAt>();
@@ -159,6 +164,8 @@ static class Program {
     EngineHost.click(play.firefighterUI.monkey.gameObject);
     foreach (var monkey in EngineHost.objects.Where(g => g.name == "monkey(Clone)"))
       Console.WriteLine($"Monkey spawned at ({monkey.transform.position.x}, {monkey.transform.position.y})");
+    Console.WriteLine("The fire engine drives onto the bridge");
+    play.GetComponentInChildren<AnalyticsOnTrigger>().SendMessage("OnTriggerEnter2D", fireEngine.GetComponent<Collider2D>());
     Console.WriteLine("Release: water");
     EngineHost.pointerUp(play.firefighterUI.water.gameObject);
     Console.WriteLine($"Cannon spraying: {cannon.water.emission.enabled}");

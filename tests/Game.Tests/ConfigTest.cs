@@ -162,7 +162,7 @@ public class ConfigTest {
     Assert.Equal(url, Assert.IsType<GeocodingExpired>(expired).url);
   }
 
-  class Recorder : IGAClient {
+  internal class Recorder : IGAClient {
     public readonly List<object> hits = new List<object>();
     public void Event(GAEvent data) => hits.Add(data);
     public void AppView(GAAppView data) => hits.Add(data);

@@ -8,6 +8,7 @@ using Assets.Code.Models;
 using Assets.Code.Screens;
 using Assets.Code.Screens.Forwarded;
 using Assets.Code.Screens.Unlock;
+using Assets.Code.Utils;
 using com.beltelor.LORVARELGame.Purchases;
 using game_general.Utils.Behaviours;
 using UnityEngine;
@@ -18,7 +19,7 @@ using Object = UnityEngine.Object;
 /// <summary>The game's start, as a scene runs it.</summary>
 public class LoaderTest {
   [Fact]
-  public void loaderShowsOneScreenAtATimeKeepsTheHistoryForBackAndReportsEachView() {
+  public void loaderShowsOneScreenAtATimeKeepsTheHistoryForBackAndReportsEachViewAndTriggerEntry() {
     EngineHost.reset();
     var world = ScreensTest.carsBinding();
     world.cars = new[] { 100, 0 }.Select(price => {
@@ -65,6 +66,9 @@ public class LoaderTest {
       Assert.Equal("3", info.achevmenText.text);
       EngineHost.click(info.playButton);
       Assert.Equal(new Screen[] { play }, shown());
+      var trigger = ScreensTest.child(play).AddComponent<AnalyticsOnTrigger>();
+      trigger.action = "bridge";
+      trigger.SendMessage("OnTriggerEnter2D", new GameObject { layer = (int) SRLayers.Body }.AddComponent<Collider2D>());
       // The level info screen is not in the history; back with an empty history does nothing.
       for (var i = 0; i < 3; i++) EngineHost.press(KeyCode.Escape);
       Assert.Equal(new Screen[] { cars }, shown());
@@ -72,6 +76,7 @@ public class LoaderTest {
       Console.SetOut(console);
       Object.Destroy(play.gameObject);
     }
+    Assert.Contains("GA event: Trigger / bridge / ", log.ToString());
     var views = log.ToString().Split('\n').Where(l => l.StartsWith("GA app view: ")).Select(l => l.Substring(13).Trim());
     Assert.Equal(new[] {
       "Car Select", "Car Unlock", "Car Select", "Level Select", "Advanced Level Info", "Play", "Level Select", "Car Select"

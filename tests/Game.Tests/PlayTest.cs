@@ -7,6 +7,7 @@ using Assets.Code;
 using Assets.Code.Configuration;
 using Assets.Code.Firefighters;
 using Assets.Code.GamePlugins;
+using Assets.Code.Init;
 using Assets.Code.Models;
 using Assets.Code.Screens;
 using Assets.Code.Screens.PlayUI;
@@ -14,8 +15,7 @@ using Assets.Code.Utils;
 using Assets.MiniScripts;
 using Assets.MiniScripts.Util;
 using Code.events;
-using com.beltelor.LORVARELGame.Analytics;
-using com.beltelor.LORVARELGame.Logging;
+using com.beltelor.GoogleAnalytics;
 using com.beltelor.LORVARELLib.Components;
 using com.beltelor.LORVARELLib.Functional;
 using com.beltelor.LORVARELLib.Reactive;
@@ -71,11 +71,6 @@ public class PlayTest : IDisposable {
   class Count : CodeEvent {
     public int n;
     public override void onEvent() => n++;
-  }
-
-  class Reports : LORVARELAnalytics {
-    public readonly List<AE_OnTrigger> list = new List<AE_OnTrigger>();
-    public void report(AE_OnTrigger evt) => list.Add(evt);
   }
 
   /// <summary>A fire engine that its play screen hands the controls.</summary>
@@ -175,8 +170,8 @@ public class PlayTest : IDisposable {
   [Fact]
   public void analyticsOnTriggerReportsBodyOrWheelEntriesOncePerCooldown() {
     EngineHost.reset();
-    var reports = new Reports();
-    AnalyticsOnTrigger.analytics = reports;
+    var client = new ConfigTest.Recorder();
+    AnalyticsOnTrigger.analytics = new Analytics(client);
     var trigger = new GameObject().AddComponent<AnalyticsOnTrigger>();
     (trigger.action, trigger.label) = ("enter", "bridge");
     Act<int> enter = layer => {
@@ -186,16 +181,17 @@ public class PlayTest : IDisposable {
 
     enter((int) SRLayers.Body);
     enter((int) SRLayers.Wheel);
-    Assert.Equal(("enter", "bridge"), (reports.list[0].action, reports.list[0].label));
+    var hit = Assert.IsType<GAEvent>(client.hits[0]);
+    Assert.Equal(("Trigger", "enter", "bridge"), (hit.category, hit.action, hit.label));
     EngineHost.run(1.1f);
     enter(0);
     enter((int) SRLayers.Wheel);
     enter((int) SRLayers.Body);
-    Assert.Equal(2, reports.list.Count);
+    Assert.Equal(2, client.hits.Count);
     EngineHost.run(1.1f);
     trigger.enabled = false;
     enter((int) SRLayers.Body);
-    Assert.Equal(2, reports.list.Count);
+    Assert.Equal(2, client.hits.Count);
   }
 
   [Fact]
@@ -313,9 +309,11 @@ public class PlayTest : IDisposable {
   [Fact]
   public void unityEventWithCooldownAndHpFiresOncePerListedHpOtherThanTheCarsHealth() {
     EngineHost.reset();
-    var car = PlayTest.car();
-    var health = RxRef.a(3);
-    car.healthOpt = F.some(health);
+    var go = new GameObject("car");
+    go.SetActive(false);
+    var car = go.AddComponent<Car>();
+    car.hitPoints = 3;
+    go.SetActive(true);
     play(car);
     var e = counting<UnityEventWithCooldownAndHp>();
     EngineHost.setField(e, "notOnHp", new[] { 1, 2, 3 });
@@ -324,7 +322,7 @@ public class PlayTest : IDisposable {
     e.onEvent();
     e.onEvent();
     Assert.Equal(2, fired);
-    health.value = 4;
+    car.healthOpt.get.value = 4;
     EngineHost.run(1.6f);
     e.onEvent();
     Assert.Equal(5, fired);

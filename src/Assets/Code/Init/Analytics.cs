@@ -1,7 +1,9 @@
 using com.beltelor.GoogleAnalytics;
+using com.beltelor.LORVARELGame.Analytics;
+using com.beltelor.LORVARELGame.Logging;
 
 namespace Assets.Code.Init {
-  public class Analytics {
+  public class Analytics : LORVARELAnalytics {
     public readonly IGAClient client;
 
     public Analytics(IGAClient client) {
@@ -13,5 +15,7 @@ namespace Assets.Code.Init {
       // All button clicks share category "Button" and action "Click", differing only by the label.
       client.Event(new GAEvent("Button", "Click", buttonName));
     }
+
+    public void report(AE_OnTrigger evt) => client.Event(new GAEvent("Trigger", evt.action, evt.label));
   }
 }

@@ -6,6 +6,7 @@ using Assets.Code.Models;
 using Assets.Code.Screens;
 using Assets.Code.Screens.Events;
 using Assets.Code.Screens.Unlock;
+using Assets.Code.Utils;
 using com.beltelor.GoogleAnalytics;
 using com.beltelor.LORVARELLib.Configuration;
 using com.beltelor.LORVARELLib.Extensions;
@@ -38,7 +39,7 @@ namespace Assets.Code.Init {
       )).ToArray();
       var selectedWorld = RxRef.a(models[0]);
       var eventStream = new Subject<ScreenEvent>();
-      analytics = new Analytics(new LoaderAnalytics(new GAClient()));
+      AnalyticsOnTrigger.analytics = analytics = new Analytics(new LoaderAnalytics(new GAClient()));
       var config = F.some<GameConfigBase>(new FKRsGameConfig(Config.parseJson(gameConfig.text)));
       foreach (var screen in screens) screen.init(selectedWorld, eventStream, analytics, config);
       foreach (var s in screens.OfType<CarSelectScreenForwarder>())
