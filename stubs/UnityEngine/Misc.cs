@@ -55,10 +55,18 @@ namespace UnityEngine {
     public static void Save() {}
   }
 
-  /// <summary>Both set by the host.</summary>
+  /// <summary>Both set by the host; the data folder is made when it is missing, as Unity's always exists.</summary>
   public static class Application {
     public static bool isEditor;
-    public static string persistentDataPath = Path.Combine(Path.GetTempPath(), "Game");
+    static string dataPath = Path.Combine(Path.GetTempPath(), "Game");
+
+    public static string persistentDataPath {
+      get {
+        Directory.CreateDirectory(dataPath);
+        return dataPath;
+      }
+      set => dataPath = value;
+    }
   }
 
   public static class RenderSettings {

@@ -117,9 +117,12 @@ public class ConfigTest {
     LORVARELCache.store(path, cfg, Log.defaultLogger);
     Assert.Equal(F.some(cfg), LORVARELCache.read(path, Log.defaultLogger));
 
-    File.WriteAllText(path, "bm90IGpzb24=");
-    Assert.True(LORVARELCache.read(path, Log.defaultLogger).isEmpty);
-    Assert.False(File.Exists(path));
+    // Text that is not Base64, and Base64 that is not a config, are both erased.
+    foreach (var corrupt in new[] { "not base64!", "bm90IGpzb24=" }) {
+      File.WriteAllText(path, corrupt);
+      Assert.True(LORVARELCache.read(path, Log.defaultLogger).isEmpty);
+      Assert.False(File.Exists(path));
+    }
   }
 
   [Fact]

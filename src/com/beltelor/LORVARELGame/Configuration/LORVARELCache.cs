@@ -44,7 +44,7 @@ namespace com.beltelor.LORVARELGame.Configuration {
       foreach (var stringTry in readString(cacheFile)) {
         var maybeCached = stringTry.toEither
           .mapLeft(e => $"Reading file failed: {e}")
-          .mapRight(cachedBase64 => cachedBase64.fromBase64())
+          .flatMapRight(cachedBase64 => doTry(() => cachedBase64.fromBase64()).toEither.mapLeft(e => $"Decoding failed: {e}"))
           .flatMapRight(s => ConfigJsonWithSource.deserialize(s).toEither
             .mapLeft(e => e.ToString()));
 
