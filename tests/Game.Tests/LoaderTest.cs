@@ -12,7 +12,6 @@ using Assets.Code.Utils;
 using com.beltelor.LORVARELGame.Purchases;
 using game_general.Utils.Behaviours;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
 
@@ -30,9 +29,7 @@ public class LoaderTest {
     world.gamePlugins = new BaseGamePlugin[0];
     var levels = world.levelSelectScreenPrefab = EngineHost.asPrefab(new GameObject()).AddComponent<LevelSelectScreen>();
     levels.levelButtons = new[] { ScreensTest.child(levels), ScreensTest.child(levels) };
-    var info = new GameObject().AddComponent<AdvancedLevelInfoScreen>();
-    (info.controlsTilt, info.controlsButtons, info.playButton) = (ScreensTest.child(info), ScreensTest.child(info), ScreensTest.child(info));
-    (info.achevmenText, info.starsText) = (ScreensTest.child(info).AddComponent<Text>(), ScreensTest.child(info).AddComponent<Text>());
+    var info = ScreensTest.levelInfo();
     var play = new GameObject().AddComponent<PlayScreen>();
     (play.car, play.level) = (ScreensTest.child(play).AddComponent<Car>(), new LevelInit());
     var cars = new GameObject().AddComponent<CarSelectScreenForwarder>();

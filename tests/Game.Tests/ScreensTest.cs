@@ -85,6 +85,14 @@ public class ScreensTest {
     return b;
   }
 
+  /// <summary>A level info screen, its fields set as in the editor.</summary>
+  internal static AdvancedLevelInfoScreen levelInfo() {
+    var s = new GameObject().AddComponent<AdvancedLevelInfoScreen>();
+    (s.controlsTilt, s.controlsButtons, s.playButton) = (child(s), child(s), child(s));
+    (s.achevmenText, s.starsText) = (child(s).AddComponent<Text>(), child(s).AddComponent<Text>());
+    return s;
+  }
+
   [Fact]
   public void screenNameAndTypeComeFromTheTypeName() {
     EngineHost.reset();
@@ -179,9 +187,7 @@ public class ScreensTest {
   [Fact]
   public void levelInfoFlipsTheControlsSettingAndShowsTheCounts() {
     EngineHost.reset();
-    var s = new GameObject().AddComponent<AdvancedLevelInfoScreen>();
-    (s.controlsTilt, s.controlsButtons) = (child(s), child(s));
-    (s.achevmenText, s.starsText) = (child(s).AddComponent<Text>(), child(s).AddComponent<Text>());
+    var s = levelInfo();
     init(RxRef.a(world(binding())), s);
     var tilt = Settings.accelerometerControls.value;
     EngineHost.click(tilt ? s.controlsTilt : s.controlsButtons);
