@@ -64,6 +64,10 @@ public class EngineScriptsTest {
     // Shots at 0, 0.5 and 1.0 s.
     Assert.Equal(3, shots.Count);
     Assert.All(shots, s => Assert.Equal(new Vector3(3, 0.5f, 0), s.transform.position));
+    // Powered up past the last prefab, it keeps shooting that one.
+    dragon.PowerUpBullet();
+    EngineHost.run(0.5f);
+    Assert.Equal(4, EngineHost.objects.Count(g => g.name == "bullet(Clone)"));
   }
 
   [Fact]

@@ -307,7 +307,7 @@ public class PlayTest : IDisposable {
   }
 
   [Fact]
-  public void unityEventWithCooldownAndHpFiresOncePerListedHpOtherThanTheCarsHealth() {
+  public void unityEventWithCooldownAndHpFiresOnceUnlessTheCarsHealthIsListed() {
     EngineHost.reset();
     var go = new GameObject("car");
     go.SetActive(false);
@@ -320,11 +320,11 @@ public class PlayTest : IDisposable {
 
     EngineHost.run(1.6f);
     e.onEvent();
-    e.onEvent();
-    Assert.Equal(2, fired);
+    Assert.Equal(0, fired);
     car.healthOpt.get.value = 4;
     EngineHost.run(1.6f);
     e.onEvent();
-    Assert.Equal(5, fired);
+    e.onEvent();
+    Assert.Equal(1, fired);
   }
 }

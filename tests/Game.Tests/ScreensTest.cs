@@ -122,7 +122,7 @@ public class ScreensTest {
     Assert.Same(forwarder.transform, forwarder.currentScreen.transform.parent);
     EngineHost.click(forwarder.currentScreen.levelButtons[0]);
     Assert.Equal(new[] { new LevelId(1), new LevelId(0) }, clicks);
-    Assert.Equal("Level Select", forwarder.analyticsScreenName);
+    Assert.Equal(("Level Select", ScreensEnum.LevelSelect), (forwarder.analyticsScreenName, forwarder.ScreenType.get));
   }
 
   [Fact]
@@ -153,6 +153,11 @@ public class ScreensTest {
     Assert.Equal(0, carousel.page.value);
     EngineHost.click(forwarder.currentScreen.GetComponentInChildren<BlockBar>().GetComponentsInChildren<UIClickForwarder>()[1].gameObject);
     Assert.Equal(1, carousel.page.value);
+    // Eleven pages and no pagination bar assigned.
+    var noBar = carsBinding();
+    EngineHost.setField(noBar.carSelectScreenPrefab, "pagination", null);
+    selected.value = world(noBar, new bool[41]);
+    Assert.Equal(11, forwarder.currentScreen.GetComponentInChildren<Carousel>().elements.Count);
   }
 
   [Fact]

@@ -23,15 +23,15 @@ public class UnityEventWithCooldownAndHp : CodeEvent {
       // Optional player health, read before the cooldown check so the same value is used for every
       // entry in notOnHp.
       var playerHealth = PlayScreen.rxCarInstance.optFlatMap( car => car.healthOpt.map( health => health.asVal ).extract() );
-      // The cooldown restarts whenever this passes, even when nothing in notOnHp lets the event
-      // fire.
+      // The cooldown restarts whenever this passes, even when the health is listed in notOnHp and
+      // the event does not fire.
       if (timeScale.now() >= _savedTime + cooldownSeconds) {
         _savedTime = timeScale.now();
-        // The event is invoked once per listed hp that differs from the current health, so it can
-        // fire several times per call; an empty notOnHp never fires it.
+        // The event is invoked once, unless the current health is listed in notOnHp.
         foreach (int hp in notOnHp) {
-          if(hp != playerHealth.value.get) evt.Invoke();
+          if(hp == playerHealth.value.get) return;
         }
+        evt.Invoke();
       }
     }
   }

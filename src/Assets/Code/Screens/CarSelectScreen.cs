@@ -129,7 +129,7 @@ namespace Assets.Code.Screens
           carousel.page.subscribe(index => pagination.activeActions = index + 1);
         }
       }
-      else {
+      else if (pagination) {
         pagination.gameObject.SetActive(false);
       }
 

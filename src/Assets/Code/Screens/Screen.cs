@@ -74,15 +74,16 @@ namespace Assets.Code.Screens {
       // the name is removed.
       var name = GetType().Name.Replace("Screen", "");
       baseScreenName = Regex.Replace(name, "([a-z])([A-Z])", "$1 $2");
-      ScreenType = ScreenEnum2.getEnumFromScreenName(baseScreenName);
 
       this.analytics = analytics;
       this.selectedWorld = selectedWorld;
       this.eventStream = eventStream;
       this.gameConfig = gameConfig;
 
-      // Dependencies are assigned first so the subclass init can use them.
+      // Dependencies are assigned first so the subclass init can use them; the type follows the
+      // name the subclass init may replace.
       init();
+      ScreenType = ScreenEnum2.getEnumFromScreenName(baseScreenName);
     }
 
     /// <returns> If screen has eaten back event. </returns>

@@ -22,7 +22,7 @@ namespace Assets.MiniScripts.Util {
     }
 
     public void PowerUpBullet() {
-      currentBullet++;
+      if (currentBullet < bullets.Length - 1) currentBullet++;
     }
 
     void FixedUpdate() {
@@ -41,8 +41,7 @@ namespace Assets.MiniScripts.Util {
     }
 
     IEnumerator FireBullet() {
-      // currentBullet is raised by PowerUpBullet with no upper bound, so it must stay below
-      // bullets.Length.
+      // PowerUpBullet raises currentBullet up to the last bullet prefab.
       Instantiate(bullets[currentBullet], shootPostion.position, Quaternion.identity);
       yield return new WaitForSeconds(bulletShootDelay);
       // Each run starts the next one after the delay, giving a shot every bulletShootDelay

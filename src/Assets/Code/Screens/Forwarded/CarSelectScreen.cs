@@ -293,12 +293,14 @@ public class CarSelectScreen : CarSelectScreenBase {
       // The background stays dark while either a new-car reveal or the controller's unlock
       // animation runs. The arrows go behind it while dark. They come back in front, and
       // onDarkenFadeOut fires, only once the lighten tween completes.
+      // Tracked once, so the running fade is killed when the screen's subscriptions are disposed.
+      Tween tween = null;
+      track(new Subscription(() => tween?.Kill()));
       track(
         darkenBackgroundActive
           .zip(carUnlocksData.isUnlockAnimating)
           .map(tpl => tpl._1 || tpl._2)
           .subscribe(active => {
-            Tween tween;
             if (active) {
               backing.darkenBackground.gameObject.SetActive(true);
               tween = animateBackgroundDarken().Play();
@@ -311,8 +313,6 @@ public class CarSelectScreen : CarSelectScreenBase {
                   darkenFadeOut.push(F.unit);
                 });
             }
-            // Tracked so a running fade is killed when the screen's subscriptions are disposed.
-            tracker.track(new Subscription(() => tween.Kill()));
           })
       );
 
@@ -429,7 +429,7 @@ public class CarSelectScreen : CarSelectScreenBase {
 
       isAnimating.value = true;
 
-      if (!carousel.isMoving)
+      if (carousel.isMoving)
         carousel.movementComplete.subscribeForOneEvent(_ => {
           tween.Play();
           fadeOutParticles.Play();
