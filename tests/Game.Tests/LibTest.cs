@@ -45,7 +45,7 @@ public class LibTest {
     Assert.Same(error, Assert.Throws<System.InvalidOperationException>(
       () => new SyncOtherThreadOp<int>(new Executor((_, err) => err(error))).execute()
     ));
-    Assert.Equal(0, new SyncOtherThreadOp<int>(new Executor((_, _) => {}), 30).execute());
+    Assert.Throws<System.TimeoutException>(() => new SyncOtherThreadOp<int>(new Executor((_, _) => {}), 30).execute());
   }
 
   static IDelayedInitSubsystem<int> subsystem(

@@ -17,9 +17,10 @@ namespace Assets.Vendor.LORVARELLib.Concurrent {
 
     /// <summary>
     /// The callbacks may run before WaitOne; the auto-reset event stays signalled, so the wait
-    /// still returns.
+    /// still returns. An error of an earlier call is not thrown again.
     /// </summary>
     public A execute() {
+      completedException = null;
       executor.execute(
         result => {
           this.result = result;
@@ -30,8 +31,8 @@ namespace Assets.Vendor.LORVARELLib.Concurrent {
           evt.Set();
         }
       );
-      // On timeout no exception is thrown and the current result value is returned.
-      evt.WaitOne(timeoutMs);
+      if (!evt.WaitOne(timeoutMs))
+        throw new TimeoutException($"Other thread operation did not finish in {timeoutMs}ms");
       if (completedException != null) throw completedException;
       return result;
     }

@@ -104,7 +104,7 @@ namespace com.beltelor.LORVARELGame.AdNetworks {
             ogury.show(javaListener);
           },
           cacheResult: cacheResult,
-          isVideoOnly: () => ogury.canShow 
+          isVideoOnly: () => false
         );
       }
     );
