@@ -14,7 +14,7 @@ namespace Assets.Code {
     public float monkeySpawnDelay = 1f;
     [Group("Firefighter stuff")]
     public Vector3 mokeySpawnOffset;
-    private float lasmSpawnTime = -1f;
+    private float lastSpawnTime = -1f;
     private FirefighterPlayUI uiBinding;
     private FirefighterCannon cannon;
 
@@ -32,8 +32,8 @@ namespace Assets.Code {
       uiBinding.monkey.onClick.subscribe(_ => {
         if(!cannon.activeTarget) return;
         // Cooldown: with a delay of 1 and a spawn at 10.0, clicks are ignored until 11.0.
-        if(Time.time < lasmSpawnTime + monkeySpawnDelay) return;
-        lasmSpawnTime = Time.time;
+        if(Time.time < lastSpawnTime + monkeySpawnDelay) return;
+        lastSpawnTime = Time.time;
         // The offset is added in world space and is not rotated with the body.
         var position = body.transform.position + mokeySpawnOffset;
         GameObject.Instantiate(monkeys.random().get, position, Quaternion.identity);
@@ -41,7 +41,7 @@ namespace Assets.Code {
     }
 
     public void Update() {
-      uiBinding.setMonkeyActive((bool)cannon.activeTarget);
+      uiBinding.setMonkeyActive(cannon.activeTarget);
     }
   }
 }

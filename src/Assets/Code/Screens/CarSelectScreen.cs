@@ -168,17 +168,16 @@ namespace Assets.Code.Screens
     /// </summary>
     void playRandomCar() {
       analytics.buttonEvent("Random car button");
-      var unlockedCars = ImmutableArray.ToImmutableArray(
-        cars.Select((m, idx) => F.t(m, idx)).Where(t => t._1.isUnlocked.value)
-      );
+      var unlockedCars =
+        cars.Select((m, idx) => F.t(m, idx)).Where(t => t._1.isUnlocked.value).ToImmutableArray();
       var maybeCar = unlockedCars.random();
       if (maybeCar.isEmpty && Log.isWarn)
         Log.warn($"Can't pick random car in {nameof(CarSelectScreen)}#{nameof(playRandomCar)} - no unlocked cars!");
       foreach (var picked in maybeCar) {
         var car = picked._1;
-        var statsIndex = picked._2;
-        var button = buttons[statsIndex];
-        carousel.setPage(indexToPage(statsIndex));
+        var carIndex = picked._2;
+        var button = buttons[carIndex];
+        carousel.setPage(indexToPage(carIndex));
         if (Log.isDebug) Log.rdebug("Set page");
         // Selection waits for the carousel to stop, shows the button pressed, then waits the
         // configured duration before selecting.

@@ -11,13 +11,13 @@ namespace Assets.MiniScripts.Util {
     [SerializeField] GameObject[] bullets;
     [SerializeField] float bulletShootDelay;
 
-    Transform shootPostion;
+    Transform shootPosition;
     int currentBullet;
 
     void Start() {
       // Horizontal speed is fixed at forceRight; only vertical motion is driven by input.
       rb.velocity = new Vector2(forceRight, rb.velocity.y);
-      shootPostion = GetComponentInChildren<DragonCarPrototypeBulletPosition>().transform;
+      shootPosition = GetComponentInChildren<DragonCarPrototypeBulletPosition>().transform;
       StartCoroutine("FireBullet");
     }
 
@@ -42,7 +42,7 @@ namespace Assets.MiniScripts.Util {
 
     IEnumerator FireBullet() {
       // PowerUpBullet raises currentBullet up to the last bullet prefab.
-      Instantiate(bullets[currentBullet], shootPostion.position, Quaternion.identity);
+      Instantiate(bullets[currentBullet], shootPosition.position, Quaternion.identity);
       yield return new WaitForSeconds(bulletShootDelay);
       // Each run starts the next one after the delay, giving a shot every bulletShootDelay
       // seconds.

@@ -20,11 +20,11 @@ namespace Assets.MiniScripts.Util {
       var spriteIndex = UnityEngine.Random.Range(0, spritePacks[0].spriteToAssign.Length);
 
       foreach (var pack in spritePacks) {
-        var spriteNo = pack.spriteToAssign[spriteIndex];
+        var sprite = pack.spriteToAssign[spriteIndex];
         // Null entries keep that renderer's current sprite.
-        if (spriteNo == null) continue;
+        if (sprite == null) continue;
        
-        pack.spriteRenderer.sprite = spriteNo;
+        pack.spriteRenderer.sprite = sprite;
       }
     }
   }
