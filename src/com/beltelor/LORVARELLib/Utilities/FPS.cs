@@ -20,7 +20,7 @@ namespace com.beltelor.LORVARELLib.Utilities {
 
     private static float accum;
     private static int frames;
-    private static System.Collections.IEnumerator update() {
+    private static IEnumerator update() {
       while (true) {
         // Time.deltaTime is scaled by timeScale, so this ratio cancels slow motion. For example 30
         // frames at 1/60 s sum to 1800, and 1800 / 30 = 60.
@@ -31,8 +31,8 @@ namespace com.beltelor.LORVARELLib.Utilities {
       }
     }
 
-    private static System.Collections.IEnumerator calculate() {
-      var wait = new WaitForSeconds(0.5f);
+    private static IEnumerator calculate() {
+      var wait = new WaitForSeconds(frequency);
 
       while (true) {
         _fps.value = accum / frames;

@@ -64,7 +64,7 @@ namespace com.beltelor.LORVARELGame.BuildTools.Data {
     void updateAppPartInfosStructure() {
       // Strict flag false here so files missing fields still load before being rewritten with full
       // structure.
-      var loadedParts = AppParts.read("vendor/tlpgame/parts", "part_info.json", false).ToList();
+      var loadedParts = AppParts.read(AppParts.DEFAULT_PARTS_DIR, AppParts.DEFAULT_INFO_FILE, false).ToList();
       Log.info($"Parts read: {loadedParts.asString()}");
       AppParts.write(loadedParts);
       Log.info($"Parts written");
@@ -72,19 +72,19 @@ namespace com.beltelor.LORVARELGame.BuildTools.Data {
 
     [Group(GROUP_DEBUG), UsedImplicitly, Inspect]
     void listAppParts() {
-      var allParts = AppParts.read("vendor/tlpgame/parts", "part_info.json", true);
+      var allParts = AppParts.read(AppParts.DEFAULT_PARTS_DIR, AppParts.DEFAULT_INFO_FILE, true);
       Log.info($"App Part States:\n{allParts.asString()}\n\n");
     }
 
     [Group(GROUP_DEBUG), UsedImplicitly, Inspect]
     void listEnabledAppParts() {
-      Log.info($"Enabled App Parts: {allEnabledPartsWithDeps(AppParts.read("vendor/tlpgame/parts", "part_info.json", true)).asString()}\n\n");
+      Log.info($"Enabled App Parts: {allEnabledPartsWithDeps(AppParts.read(AppParts.DEFAULT_PARTS_DIR, AppParts.DEFAULT_INFO_FILE, true)).asString()}\n\n");
     }
 
     [Group(GROUP_DEBUG), UsedImplicitly, Inspect]
     [Descriptor("List Orphaned App Parts", "Lists application parts which are neither standalone, nor a part of something as a dependency")]
     void listOrphanAppParts() {
-      var allParts = AppParts.read("vendor/tlpgame/parts", "part_info.json", true).ToList();
+      var allParts = AppParts.read(AppParts.DEFAULT_PARTS_DIR, AppParts.DEFAULT_INFO_FILE, true).ToList();
       var orphans = AppParts.filterOrphans(allParts).ToList();
       var orphansStr = orphans.isEmpty() ? "no orphan parts found" : orphans.asString();
       Log.info($"Orphan parts: {orphansStr}\n\n");
@@ -92,7 +92,7 @@ namespace com.beltelor.LORVARELGame.BuildTools.Data {
     
     [Group(GROUP_DEBUG), UsedImplicitly, Inspect]
     void listAppPartConflicts() {
-      var allParts = AppParts.read("vendor/tlpgame/parts", "part_info.json", true);
+      var allParts = AppParts.read(AppParts.DEFAULT_PARTS_DIR, AppParts.DEFAULT_INFO_FILE, true);
       var enabled = allEnabledPartsWithDeps(allParts);
       var conflicts = AppParts.checkForConflicts(enabled);
       Log.info("App part conflicts: \n" + conflictsString(conflicts));
@@ -115,7 +115,7 @@ namespace com.beltelor.LORVARELGame.BuildTools.Data {
     /// disabled below.
     /// </summary>
     public void OnValidate() {
-      var all = AppParts.read("vendor/tlpgame/parts", "part_info.json", true);
+      var all = AppParts.read(AppParts.DEFAULT_PARTS_DIR, AppParts.DEFAULT_INFO_FILE, true);
       var standalone = all.Where(p => p.kind == AppPart.Kind.Standalone);
       var standaloneNames = standalone.Select(a => a.name).ToList();
       // Static and shared by every AppPartInfo, so this must be set before validation and the
