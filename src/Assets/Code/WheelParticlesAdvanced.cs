@@ -35,7 +35,7 @@ namespace Assets.Code
 		private void onCollision(Collision2D col)
 		{
 			// Bit test of the other object's layer against the mask; other layers are ignored.
-			if ((1 << col.gameObject.layer & (int)layerMask) == 0) return;
+			if ((1 << col.gameObject.layer & layerMask) == 0) return;
 			// Only the first contact point is kept.
 			contact = col.contacts[0];
 			doMud = true;

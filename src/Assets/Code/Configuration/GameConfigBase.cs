@@ -16,7 +16,7 @@ public abstract class GameConfigBase {
   protected GameConfigBase(IConfig rootConfig) {
     // Every section below is read from the "game" sub-config, which is also kept for other
     // lookups.
-    var gameSettingsRoot = this.gameSettingsRoot = rootConfig.getSubConfig("game");
+    gameSettingsRoot = rootConfig.getSubConfig("game");
 
     rateUs = gameSettingsRoot.getSubConfig("rate-us").mapVal(cfg =>
       new RateUsData(
@@ -59,9 +59,9 @@ public abstract class GameConfigBase {
   public override string ToString() {
     return
       "GameConfig[" +
-      string.Format("{0}: {1}", "rateUs", rateUs) +
-      string.Format("{0}: {1}", "playButtonPosNew", playButtonPosNew) +
-      string.Format("{0}: {1}", "general", general) +
+      $"{nameof(rateUs)}: {rateUs}" +
+      $"{nameof(playButtonPosNew)}: {playButtonPosNew}" +
+      $"{nameof(general)}: {general}" +
       "]";
   }
 }

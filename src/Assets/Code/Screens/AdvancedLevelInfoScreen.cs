@@ -19,8 +19,8 @@ namespace Assets.Code.Screens {
       controlsTilt.uiClick().subscribe(changeControls);
       controlsButtons.uiClick().subscribe(changeControls);
       Settings.accelerometerControls.subscribe(accel => {
-        controlsTilt.gameObject.SetActive(accel);
-        controlsButtons.gameObject.SetActive(!accel);
+        controlsTilt.SetActive(accel);
+        controlsButtons.SetActive(!accel);
       });
     }
 

@@ -15,7 +15,7 @@ namespace com.beltelor.LORVARELLib {
 
     public override string ToString() {
       // Produces text such as "WWWError[<error>]".
-      return String.Format("{0}[{1}]", "WWWError", error);
+      return $"{nameof(WWWError)}[{error}]";
     }
   }
 }
